@@ -486,7 +486,7 @@ namespace Configurator
 
         public static IEnumerable<ComPortRef> GetComPorts()
         {
-            string[] portNames = System.IO.Ports.SerialPort.GetPortNames();
+            string[] portNames = System.IO.Ports.SerialPort.GetPortNames().Where(x => x.StartsWith("COM")).ToArray();
             if (portNames.Length == 0)
             {
                 yield break;

@@ -76,7 +76,7 @@ namespace Configurator
                 {
                     PictureBox pb = new PictureBox();
 
-                    var img = Image.FromFile((images[i]));
+                    var img = Image.FromFile((images[i].Replace('\\', System.IO.Path.DirectorySeparatorChar)));
                     // Fixed 500 px width with the image's own height; Zoom keeps the aspect ratio
                     // inside that box.
                     pb.Width = 500;
