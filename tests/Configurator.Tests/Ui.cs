@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -30,7 +33,7 @@ namespace Configurator.Tests
                 {
                     foreach (var f in Application.OpenForms.Cast<Form>().Where(x => x.GetType().Name.Contains("MessageBox")).ToList())
                     {
-                        LastMessage = string.Join(" ", f.Controls.Cast<Control>().Select(x => x.Text));
+                        LastMessage = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
                         f.Close();
                     }
                 };
@@ -62,6 +65,38 @@ namespace Configurator.Tests
             if (!done.Task.Wait(TimeSpan.FromSeconds(60)))
                 throw new TimeoutException("the UI did not finish");
             done.Task.GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Starts a meter stand-in on a free loopback port and gives the port.
+        /// </summary>
+        public static ushort StartStandIn(Galsanor.Meters.Meter m, byte address = 0)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = (ushort)((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            new MeterStandIn.StandIn(m, address).Start(port);
+            return port;
+        }
+
+        /// <summary>
+        /// Settings as on a new machine.
+        /// </summary>
+        public static void ResetSettings()
+        {
+            Configurator.Properties.Settings.Default.Reset();
+        }
+
+        public static object Field(object o, string name)
+        {
+            var type = o as Type ?? o.GetType();
+            return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).GetValue(o is Type ? null : o);
+        }
+
+        public static void Call(object o, string name, params object[] args)
+        {
+            o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
         }
 
         public static T Find<T>(Control parent, string name) where T : Control
