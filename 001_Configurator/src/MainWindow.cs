@@ -361,7 +361,6 @@ namespace Configurator
             fontSize = size;
             treeView1.Font = new Font(treeView1.Font.FontFamily, size);
             dataGridView1.Font = new Font(dataGridView1.Font.FontFamily, size);
-            dataGridView1.AutoResizeColumnHeadersHeight();
             dataGridView1.AutoResizeRows();
         }
 

@@ -2,6 +2,8 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Configurator.Properties;
+using Galsanor.Comms.Connections;
 using Galsanor.Meters;
 using Xunit;
 
@@ -9,6 +11,102 @@ namespace Configurator.Tests
 {
     public class DialogsTests
     {
+        [Fact]
+        public void ConnectionDialogHandsATcpConnectionAndKeepsABadOneBack()
+        {
+            Ui.Run(() =>
+            {
+                Ui.ResetSettings();
+                MainWindow.SetConnection(null);
+                var dialog = new ConnSettingsWindow(8.25f);
+                dialog.Show();
+                Ui.Find<TabControl>(dialog, "tabControl1").SelectedTab = Ui.Find<TabPage>(dialog, "tabPageNetwork");
+                Ui.Find<TextBox>(dialog, "textBoxIp").Text = "";
+                Ui.Find<Button>(dialog, "buttonAcceptSettings").PerformClick();
+                Assert.Equal("Проверьте настройки подключения!", Ui.LastMessage);
+                Assert.Null(Ui.Field(typeof(MainWindow), "connection"));
+                Assert.True(dialog.Visible);
+
+                Ui.Find<TextBox>(dialog, "textBoxIp").Text = "localhost";
+                Ui.Find<NumericUpDown>(dialog, "numericUpDownPort").Value = 4321;
+                Ui.Find<Button>(dialog, "buttonAcceptSettings").PerformClick();
+                Assert.IsType<TCPConnection>(Ui.Field(typeof(MainWindow), "connection"));
+                Assert.Equal(3000, Ui.Field(typeof(MainWindow), "timeout"));
+                Assert.Equal(4321, Settings.Default.SavedNetworkPort);
+                Assert.Equal("TCP", Settings.Default.SavedConnType);
+                Assert.False(dialog.Visible);
+                return Task.CompletedTask;
+            });
+        }
+
+        [Fact]
+        public void SettingsDialogSavesAndCallsBackFontSizeAndZoomButtons()
+        {
+            Ui.Run(() =>
+            {
+                Ui.ResetSettings();
+                var window = new MainWindow();
+                window.Show();
+                var zoomIn = Ui.Find<ToolStrip>(window, "toolStrip1").Items["toolStripButtonZoomIn"];
+                Assert.True(zoomIn.Visible);
+                var dialog = new SettingsWindow(8.25f, window.SetSize, true, window.SetZoomButtonsVisibility);
+                dialog.Show();
+                Ui.Find<NumericUpDown>(dialog, "numericUpDownFontSize").Value = 12;
+                Ui.Find<CheckBox>(dialog, "checkBoxShowZoomButtons").Checked = false;
+                Ui.Find<CheckBox>(dialog, "checkBoxDateTime").Checked = true;
+                Ui.Find<Button>(dialog, "buttonAcceptSettings").PerformClick();
+                Assert.Equal(12f, Ui.Find<DataGridView>(window, "dataGridView1").Font.Size);
+                Assert.Equal(12f, Ui.Field(window, "fontSize"));
+                Assert.False(zoomIn.Visible);
+                Assert.False(Settings.Default.SavedShowZoomButtons);
+                Assert.True(Settings.Default.SavedUseCurrentTime);
+                // The zoom buttons step as the dialog does: by 1 from 10, by 0.5 below, within 8..15.
+                window.SetZoomButtonsVisibility(true);
+                ((ToolStripButton)zoomIn).PerformClick();
+                Assert.Equal(13f, Ui.Field(window, "fontSize"));
+                window.SetSize(8.5f);
+                var zoomOut = (ToolStripButton)Ui.Find<ToolStrip>(window, "toolStrip1").Items["toolStripButtonZoomOut"];
+                zoomOut.PerformClick();
+                zoomOut.PerformClick();
+                Assert.Equal(8f, Ui.Field(window, "fontSize"));
+                window.Close();
+                return Task.CompletedTask;
+            });
+        }
+
+        [Fact]
+        public void EditorOkChangesTheRightRow()
+        {
+            Ui.Run(async () =>
+            {
+                var window = new MainWindow();
+                window.Show();
+                var grid = Ui.Find<DataGridView>(window, "dataGridView1");
+                var controls = (ControlsInitializer)Ui.Field(window, "controls");
+
+                await window.OpenMeter(Meter.STANDIN_HEAT6);
+                controls = (ControlsInitializer)Ui.Field(window, "controls");
+                var editor = new ParameterEditorForm(Meter.STANDIN_HEAT6, "031н00", "0", "1100", window, 8.25f);
+                editor.Show();
+                Ui.Find<CheckBox>(editor, "checkBox__pipe_3").Checked = true;
+                Ui.Find<Button>(editor, "buttonOK").PerformClick();
+                int row = controls.GetTableRowIndex(Meter.STANDIN_HEAT6, "031н00", "0") - 1;
+                Assert.Equal("1101", controls.GetDataTable().Rows[row][2]);
+                Assert.False(controls.paramIsNotModified(Meter.STANDIN_HEAT6, row));
+
+                await window.OpenMeter(Meter.SPT941_20);
+                controls = (ControlsInitializer)Ui.Field(window, "controls");
+                editor = new ParameterEditorForm(Meter.SPT941_20, "СП", "ОБЩ", "3", window, 8.25f);
+                editor.Show();
+                Ui.Find<FlowLayoutPanel>(editor, "flowLayoutPanelComponents").Controls.OfType<ComboBox>().Single().SelectedIndex = 7;
+                Ui.Find<Button>(editor, "buttonOK").PerformClick();
+                row = controls.GetTableRowIndex(Meter.SPT941_20, "СП", "ОБЩ") - 1;
+                Assert.Equal("7", controls.GetDataTable().Rows[row][3]);
+                Assert.False(controls.paramIsNotModified(Meter.SPT941_20, row));
+                window.Close();
+            });
+        }
+
         [Fact]
         public void SchemeWindowShowsTheModelsPictures()
         {
