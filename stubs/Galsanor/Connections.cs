@@ -153,7 +153,9 @@ namespace Galsanor.Comms.Connections
                     throw new IOException("Соединение закрыто");
                 return b;
             }
-            catch (IOException e) when (e.InnerException is SocketException se && se.SocketErrorCode == SocketError.TimedOut)
+            // Mono reports a read timeout as WouldBlock.
+            catch (IOException e) when (e.InnerException is SocketException se
+                && (se.SocketErrorCode == SocketError.TimedOut || se.SocketErrorCode == SocketError.WouldBlock))
             {
                 throw new TimeoutException("Нет ответа", e);
             }
@@ -215,7 +217,7 @@ namespace Galsanor.Comms.Connections
                     foreach (var b in client.Receive(ref remote))
                         received.Enqueue(b);
                 }
-                catch (SocketException e) when (e.SocketErrorCode == SocketError.TimedOut)
+                catch (SocketException e) when (e.SocketErrorCode == SocketError.TimedOut || e.SocketErrorCode == SocketError.WouldBlock)
                 {
                     throw new TimeoutException("Нет ответа", e);
                 }
