@@ -111,10 +111,43 @@ namespace Configurator
             }
             return onlyOneTpln.Select(x => x.ToString("000") + "т" + numT.ToString()).ToArray();
         }
+        /// <summary>
+        /// The code of a Galsanor6 tag: its address without the channel name, except on channel
+        /// "0". For example, "104т2" on "т2" gives "104".
+        /// </summary>
+        private static string Code(DataTag tag)
+        {
+            return tag.Channel.Name == "0" ? tag.Address : tag.Address.Replace(tag.Channel.Name, "");
+        }
+        /// <summary>
+        /// A controlling tag whose value is a key of its hideParamTags6 entry disables the listed
+        /// codes in its own channel; a listed code that names a container, such as "102", covers
+        /// its elements "102н..". The controlling tag itself stays enabled. The masks of
+        /// hideChannelX6 close channels, and every tag of a closed channel is disabled.
+        /// </summary>
         private static List<DataTag> DisableUnservicedX6(Meter m, DataTag[] allTags, DataGridView dataGridViewTable, bool showAll)
         {
             var diabledTags = new List<DataTag>();
-            return diabledTags;
+            foreach (var tag in allTags)
+            {
+                if (tag.Value == null || !hideParamTags6.TryGetValue(Code(tag), out var byValue) || !byValue.TryGetValue(tag.Value.Trim(), out var codes))
+                {
+                    continue;
+                }
+                diabledTags.AddRange(allTags.Where(x => x != tag && x.Channel.Name == tag.Channel.Name
+                    && codes.Any(c => Code(x) == c || Code(x).StartsWith(c + "н"))));
+            }
+            foreach (var mask in hideChannelX6)
+            {
+                var maskTag = allTags.FirstOrDefault(x => x.Address == mask.Key);
+                if (maskTag == null)
+                {
+                    continue;
+                }
+                var closed = GetChannelsToBeReadonly(maskTag.Value, mask.Value, mask.Value == "т" ? m.MaxChannels : m.MaxGroups);
+                diabledTags.AddRange(allTags.Where(x => closed.Contains(x.Channel.Name)));
+            }
+            return diabledTags.Distinct().ToList();
         }
         private static List<DataTag> DisableUnservicedX4(Meter m, DataTag[] allTags, DataGridView dataGridViewTable, bool showAll)
         {
