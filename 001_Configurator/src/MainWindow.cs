@@ -710,22 +710,26 @@ namespace Configurator
         /// </summary>
         internal void PrintPage(object sender, PrintPageEventArgs e)
         {
+            // Drawn in points: Mono places text and lines alike only in this unit. The margins
+            // come in hundredths of an inch.
+            e.Graphics.PageUnit = GraphicsUnit.Point;
+            var bounds = new RectangleF(e.MarginBounds.X * 0.72f, e.MarginBounds.Y * 0.72f, e.MarginBounds.Width * 0.72f, e.MarginBounds.Height * 0.72f);
             var columns = printTable.Columns.Cast<DataColumn>().Where(x => x.ColumnMapping != MappingType.Hidden && !x.ColumnName.Contains("Ош")).ToList();
             var widths = columns.Select(x => x.ColumnName.Contains("Описание") ? 3f : x.ColumnName.Contains("Опер") ? 1f : 1.5f).ToArray();
-            float unit = e.MarginBounds.Width / widths.Sum();
+            float unit = bounds.Width / widths.Sum();
             using (var font = new Font(FontFamily.GenericSansSerif, 9))
             using (var bold = new Font(FontFamily.GenericSansSerif, 9, FontStyle.Bold))
             {
                 float lineHeight = font.GetHeight(e.Graphics) + 4;
-                float y = e.MarginBounds.Top;
-                e.Graphics.DrawString("БД прибора " + meter, bold, Brushes.Black, e.MarginBounds.Left, y);
+                float y = bounds.Top;
+                e.Graphics.DrawString("БД прибора " + meter, bold, Brushes.Black, bounds.Left, y);
                 y += lineHeight * 1.5f;
-                DrawLine(e.Graphics, bold, columns.Select(x => x.ColumnName), widths, unit, e.MarginBounds.Left, y, lineHeight);
+                DrawLine(e.Graphics, bold, columns.Select(x => x.ColumnName), widths, unit, bounds.Left, y, lineHeight);
                 y += lineHeight;
-                while (printRow < printTable.Rows.Count && y + lineHeight <= e.MarginBounds.Bottom)
+                while (printRow < printTable.Rows.Count && y + lineHeight <= bounds.Bottom)
                 {
                     var row = printTable.Rows[printRow++];
-                    DrawLine(e.Graphics, font, columns.Select(x => row[x].ToString()), widths, unit, e.MarginBounds.Left, y, lineHeight);
+                    DrawLine(e.Graphics, font, columns.Select(x => row[x].ToString()), widths, unit, bounds.Left, y, lineHeight);
                     y += lineHeight;
                 }
             }
