@@ -26,9 +26,17 @@ namespace Configurator.Tests
                 var menu = Ui.Find<MenuStrip>(window, "menuStrip1");
                 var read = ((ToolStripMenuItem)menu.Items["toolStripMenuItemDevice"]).DropDownItems["toolStripMenuItemRead"];
                 Assert.False(read.Enabled);
+                // Choosing a model opens its database.
                 models.SelectedItem = Meter.SPG742;
-                await window.OpenMeter(Meter.SPG742);
+                for (int i = 0; i < 100 && !read.Enabled; i++)
+                    await System.Threading.Tasks.Task.Delay(20);
                 Assert.True(read.Enabled);
+                Assert.Equal(Meter.SPG742.ToString(), Ui.Find<TreeView>(window, "treeView1").Nodes[0].Text);
+                foreach (var m in Meter.All)
+                {
+                    await window.OpenMeter(m);
+                    Assert.Equal(new Configurator.API.ConfiguratorAPI().GetRowTags(m).Length, Ui.Find<DataGridView>(window, "dataGridView1").Rows.Count);
+                }
                 window.Close();
             });
         }

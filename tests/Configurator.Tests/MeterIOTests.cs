@@ -196,6 +196,30 @@ namespace Configurator.Tests
         }
 
         [Fact]
+        public void CancelStopsTheRead()
+        {
+            var port = FakeMeter(request =>
+            {
+                Thread.Sleep(200);
+                var data = M4Frame.Fnc(request) == M4Frame.FncIdentify ? new[] { Meter.SPT941_20.Code } : System.Text.Encoding.UTF8.GetBytes("9\t0\t");
+                return M4Frame.Encode(M4Frame.Nt(request), M4Frame.Fnc(request), data);
+            });
+            Ui.Run(async () =>
+            {
+                var window = Open(Meter.SPT941_20, port);
+                await window.OpenMeter(Meter.SPT941_20);
+                var read = window.ReadDatabase();
+                await System.Threading.Tasks.Task.Delay(300);
+                Ui.Find<Button>((Form)Ui.Field(window, "progress"), "buttonCancel").PerformClick();
+                await read;
+                Assert.Equal("Операция отменена", ((ToolStripStatusLabel)Ui.Find<StatusStrip>(window, "statusStrip1").Items[0]).Text);
+                Assert.Equal("3", Row(window, "ОБЩ", "СП")[3]);
+                Assert.Null(Ui.Field(window, "progress"));
+                window.Close();
+            });
+        }
+
+        [Fact]
         public void ReadingStopsWhenAnotherMeterOrBusAnswers()
         {
             var port = Ui.StartStandIn(Meter.SPT941_20);
