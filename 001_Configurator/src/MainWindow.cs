@@ -541,7 +541,7 @@ namespace Configurator
                 return;
             var table = controls.GetDataTable();
             var values = tags.Select((x, i) => failed.Contains(i) ? table.Rows[i][Value(meter)].ToString() : x.Value).ToArray();
-            var units = tags.Select((x, i) => failed.Contains(i) ? null : x.EU ?? "").ToArray();
+            var units = tags.Select((x, i) => failed.Contains(i) ? null : x.EU).ToArray();
             // The Fill methods go over the grid's rows, so the filter is off while they run.
             controls.SetTableFilter("");
             controls.FillTableWithValues(meter, dataGridView1, values);

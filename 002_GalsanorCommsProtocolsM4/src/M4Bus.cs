@@ -97,7 +97,7 @@ namespace Galsanor.Comms.Protocols.M4
             var reply = Encoding.UTF8.GetString(Exchange(FncWithChannel(tag, M4Frame.FncRead), Request(tag, ""))).Split('\t');
             tag.Value = reply[0];
             tag.Oper = reply.Length > 1 && reply[1] == "1";
-            tag.EU = reply.Length > 2 ? reply[2] : null;
+            tag.EU = reply.Length > 2 ? reply[2] : "";
         }
 
         public void WriteTag(DataTag tag)

@@ -121,10 +121,22 @@ namespace Galsanor.Comms.Connections
         {
             Close();
             client = new TcpClient();
-            if (!client.ConnectAsync(host, port).Wait(Timeout))
+            try
+            {
+                if (!client.ConnectAsync(host, port).Wait(Timeout))
+                {
+                    throw new TimeoutException("Нет соединения с " + host + ":" + port);
+                }
+            }
+            catch (AggregateException e)
             {
                 Close();
-                throw new TimeoutException("Нет соединения с " + host + ":" + port);
+                throw e.InnerException;
+            }
+            catch (TimeoutException)
+            {
+                Close();
+                throw;
             }
             client.NoDelay = true;
             stream = client.GetStream();

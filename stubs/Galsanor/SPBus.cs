@@ -97,7 +97,7 @@ namespace Galsanor.Comms.Device_protocols
         {
             var reply = Encoding.UTF8.GetString(Exchange(SPFrame.FncRead, Encoding.UTF8.GetBytes(tag.Address))).Split('\t');
             tag.Value = reply[0];
-            tag.EU = reply.Length > 1 ? reply[1] : null;
+            tag.EU = reply.Length > 1 ? reply[1] : "";
         }
 
         public void WriteTag(DataTag tag)

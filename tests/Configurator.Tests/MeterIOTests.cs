@@ -100,6 +100,17 @@ namespace Configurator.Tests
                 Assert.Equal("80", row[2]);
                 // A single read keeps the original, so the row counts as changed.
                 Assert.False(controls.paramIsNotModified(Meter.STANDIN_HEAT6, index));
+                Assert.Equal(false, row[7]);
+
+                // No meter on the port: a message, and the row is flagged.
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                var closed = (ushort)((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                MainWindow.SetConnection(new TCPConnection(500, "localhost", closed));
+                await window.ReadTagContextMenuHandler();
+                Assert.Contains("Ошибка связи", Ui.LastMessage);
+                Assert.Equal(true, row[7]);
                 window.Close();
             });
         }
