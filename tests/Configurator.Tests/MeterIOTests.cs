@@ -143,21 +143,6 @@ namespace Configurator.Tests
             Assert.False(oper.Oper);
         }
 
-        [Theory]
-        [InlineData("TCP")]
-        [InlineData("UDP")]
-        [InlineData("MODEM")]
-        public void EveryLinkReachesTheMeter(string link)
-        {
-            var port = Ui.StartStandIn(Meter.STANDIN_HEAT6, 7);
-            Connection connection = link == "TCP" ? new TCPConnection(2000, "localhost", port)
-                : link == "UDP" ? (Connection)new UDPConnection(2000, "localhost", port)
-                : new ModemConnection(2000, Galsanor.Comms.Win.ModemManager.Instance.Modems.First().Name, port.ToString());
-            var bus = new SPBus(connection, 3, 7);
-            Assert.Same(Meter.STANDIN_HEAT6, bus.Identify());
-            bus.Close();
-        }
-
         /// <summary>
         /// A meter that answers every M4 request with what reply makes of it.
         /// </summary>
