@@ -491,8 +491,8 @@ namespace Configurator
             {
                 yield break;
             }
-            // int.Parse needs every name to be "COM" followed by digits, or enumeration throws
-            // FormatException.
+            // int.Parse needs every name to be "COM" followed by digits, so other names (Mono's
+            // /dev/tty*) are left out above.
             Array.Sort(portNames, portNames.Select(x => x.Replace("COM", "")).Select(x => int.Parse(x)).ToArray());
             // This is an iterator, so the searcher is created on first enumeration and disposed
             // when enumeration ends or the enumerator is disposed.
