@@ -94,7 +94,8 @@ namespace Galsanor.Comms.Protocols.M4
 
         public void ReadTag(DataTag tag)
         {
-            var reply = Encoding.UTF8.GetString(Exchange(FncWithChannel(tag, M4Frame.FncRead), Request(tag, ""))).Split('\t');
+            SelectChannel(tag);
+            var reply = Encoding.UTF8.GetString(Exchange(M4Frame.FncRead, Request(tag, ""))).Split('\t');
             tag.Value = reply[0];
             tag.Oper = reply.Length > 1 && reply[1] == "1";
             tag.EU = reply.Length > 2 ? reply[2] : "";
@@ -102,7 +103,8 @@ namespace Galsanor.Comms.Protocols.M4
 
         public void WriteTag(DataTag tag)
         {
-            Exchange(FncWithChannel(tag, M4Frame.FncWrite), Request(tag, "\t" + tag.Value + "\t" + (tag.Oper ? "1" : "0")));
+            SelectChannel(tag);
+            Exchange(M4Frame.FncWrite, Request(tag, "\t" + tag.Value + "\t" + (tag.Oper ? "1" : "0")));
         }
 
         public void Close()
@@ -117,9 +119,9 @@ namespace Galsanor.Comms.Protocols.M4
         }
 
         /// <summary>
-        /// Starts the session if needed and selects the tag's ТВ channel, then gives fnc back.
+        /// Starts the session if needed and selects the tag's ТВ channel.
         /// </summary>
-        byte FncWithChannel(DataTag tag, byte fnc)
+        void SelectChannel(DataTag tag)
         {
             StartSession();
             if (tag.Channel.Name.StartsWith("ТВ"))
@@ -131,7 +133,6 @@ namespace Galsanor.Comms.Protocols.M4
                     State.selectedTV = tv;
                 }
             }
-            return fnc;
         }
 
         void StartSession()

@@ -121,22 +121,20 @@ namespace Galsanor.Comms.Connections
         {
             Close();
             client = new TcpClient();
+            bool connected;
             try
             {
-                if (!client.ConnectAsync(host, port).Wait(Timeout))
-                {
-                    throw new TimeoutException("Нет соединения с " + host + ":" + port);
-                }
+                connected = client.ConnectAsync(host, port).Wait(Timeout);
             }
             catch (AggregateException e)
             {
                 Close();
                 throw e.InnerException;
             }
-            catch (TimeoutException)
+            if (!connected)
             {
                 Close();
-                throw;
+                throw new TimeoutException("Нет соединения с " + host + ":" + port);
             }
             client.NoDelay = true;
             stream = client.GetStream();

@@ -103,11 +103,7 @@ namespace Configurator.Tests
                 Assert.Equal(false, row[7]);
 
                 // No meter on the port: a message, and the row is flagged.
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                var closed = (ushort)((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                MainWindow.SetConnection(new TCPConnection(500, "localhost", closed));
+                MainWindow.SetConnection(new TCPConnection(500, "localhost", Ui.FreePort()));
                 await window.ReadTagContextMenuHandler();
                 Assert.Contains("Ошибка связи", Ui.LastMessage);
                 Assert.Equal(true, row[7]);

@@ -68,14 +68,23 @@ namespace Configurator.Tests
         }
 
         /// <summary>
-        /// Starts a meter stand-in on a free loopback port and gives the port.
+        /// A loopback port that nothing listens on.
         /// </summary>
-        public static ushort StartStandIn(Galsanor.Meters.Meter m, byte address = 0)
+        public static ushort FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             var port = (ushort)((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Starts a meter stand-in on a free loopback port and gives the port.
+        /// </summary>
+        public static ushort StartStandIn(Galsanor.Meters.Meter m, byte address = 0)
+        {
+            var port = FreePort();
             new MeterStandIn.StandIn(m, address).Start(port);
             return port;
         }
