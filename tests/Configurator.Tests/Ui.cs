@@ -92,9 +92,14 @@ namespace Configurator.Tests
         /// <summary>
         /// Settings as on a new machine.
         /// </summary>
+        /// <summary>
+        /// Mono's Reset reloads the saved user file, so each setting is set to its default.
+        /// </summary>
         public static void ResetSettings()
         {
-            Configurator.Properties.Settings.Default.Reset();
+            var settings = Configurator.Properties.Settings.Default;
+            foreach (System.Configuration.SettingsProperty p in settings.Properties)
+                settings[p.Name] = System.ComponentModel.TypeDescriptor.GetConverter(p.PropertyType).ConvertFromInvariantString((string)p.DefaultValue);
         }
 
         public static object Field(object o, string name)
