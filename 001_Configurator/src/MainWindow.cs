@@ -361,7 +361,13 @@ namespace Configurator
             fontSize = size;
             treeView1.Font = new Font(treeView1.Font.FontFamily, size);
             dataGridView1.Font = new Font(dataGridView1.Font.FontFamily, size);
-            dataGridView1.AutoResizeRows();
+            // Mono gives the cell and header styles a font of their own, so they are set too. Its
+            // auto-size leaves no room for the text, which it then does not draw, so rows and
+            // headers get the template's 22 px at 8.25 pt, grown with the font.
+            dataGridView1.DefaultCellStyle.Font = dataGridView1.ColumnHeadersDefaultCellStyle.Font = dataGridView1.Font;
+            dataGridView1.RowTemplate.Height = dataGridView1.ColumnHeadersHeight = dataGridView1.Font.Height + 9;
+            foreach (DataGridViewRow row in dataGridView1.Rows)
+                row.Height = dataGridView1.RowTemplate.Height;
         }
 
         internal void SetZoomButtonsVisibility(bool visible)

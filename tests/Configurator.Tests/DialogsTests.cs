@@ -42,20 +42,25 @@ namespace Configurator.Tests
         [Fact]
         public void SettingsDialogSavesAndCallsBackFontSizeAndZoomButtons()
         {
-            Ui.Run(() =>
+            Ui.Run(async () =>
             {
                 Ui.ResetSettings();
                 var window = new MainWindow();
                 window.Show();
                 var zoomIn = Ui.Find<ToolStrip>(window, "toolStrip1").Items["toolStripButtonZoomIn"];
                 Assert.True(zoomIn.Visible);
+                await window.OpenMeter(Meter.SPT941_20);
                 var dialog = new SettingsWindow(8.25f, window.SetSize, true, window.SetZoomButtonsVisibility);
                 dialog.Show();
                 Ui.Find<NumericUpDown>(dialog, "numericUpDownFontSize").Value = 12;
                 Ui.Find<CheckBox>(dialog, "checkBoxShowZoomButtons").Checked = false;
                 Ui.Find<CheckBox>(dialog, "checkBoxDateTime").Checked = true;
                 Ui.Find<Button>(dialog, "buttonAcceptSettings").PerformClick();
-                Assert.Equal(12f, Ui.Find<DataGridView>(window, "dataGridView1").Font.Size);
+                var grid = Ui.Find<DataGridView>(window, "dataGridView1");
+                Assert.Equal(12f, grid.Rows[0].Cells[1].InheritedStyle.Font.Size);
+                Assert.Equal(12f, grid.Columns[1].HeaderCell.InheritedStyle.Font.Size);
+                // Mono draws no text in a cell lower than the font's height and 4 px.
+                Assert.True(grid.Rows[0].Height > grid.Font.Height + 4);
                 Assert.Equal(12f, Ui.Field(window, "fontSize"));
                 Assert.False(zoomIn.Visible);
                 Assert.False(Settings.Default.SavedShowZoomButtons);
@@ -70,7 +75,6 @@ namespace Configurator.Tests
                 zoomOut.PerformClick();
                 Assert.Equal(8f, Ui.Field(window, "fontSize"));
                 window.Close();
-                return Task.CompletedTask;
             });
         }
 
