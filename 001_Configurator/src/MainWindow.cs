@@ -675,6 +675,9 @@ namespace Configurator
                     values[Description(meter)] = "";
                 table.Rows.Add(values);
             }
+            // Only the columns that the grid shows are printed.
+            foreach (var column in table.Columns.Cast<DataColumn>().Where(x => !dataGridView1.Columns.Contains(x.ColumnName)).ToList())
+                table.Columns.Remove(column);
             return table;
         }
 
@@ -712,7 +715,7 @@ namespace Configurator
         }
 
         /// <summary>
-        /// Prints the visible columns of printTable from printRow on, as many rows as fit.
+        /// Prints printTable from printRow on, as many rows as fit.
         /// </summary>
         internal void PrintPage(object sender, PrintPageEventArgs e)
         {
@@ -720,34 +723,39 @@ namespace Configurator
             // come in hundredths of an inch.
             e.Graphics.PageUnit = GraphicsUnit.Point;
             var bounds = new RectangleF(e.MarginBounds.X * 0.72f, e.MarginBounds.Y * 0.72f, e.MarginBounds.Width * 0.72f, e.MarginBounds.Height * 0.72f);
-            var columns = printTable.Columns.Cast<DataColumn>().Where(x => x.ColumnMapping != MappingType.Hidden && !x.ColumnName.Contains("Ош")).ToList();
-            var widths = columns.Select(x => x.ColumnName.Contains("Описание") ? 3f : x.ColumnName.Contains("Опер") ? 1f : 1.5f).ToArray();
-            float unit = bounds.Width / widths.Sum();
+            var columns = printTable.Columns.Cast<DataColumn>().ToList();
             using (var font = new Font(FontFamily.GenericSansSerif, 9))
             using (var bold = new Font(FontFamily.GenericSansSerif, 9, FontStyle.Bold))
             {
+                // Each column is as wide as its widest text, header included. When they are wider
+                // than the page, the whole table is drawn smaller, so that no text is cut.
+                var widths = columns.Select(x => printTable.Rows.Cast<DataRow>().Select(r => e.Graphics.MeasureString(r[x].ToString(), font).Width)
+                    .Concat(new[] { e.Graphics.MeasureString(x.ColumnName, bold).Width }).Max() + 6).ToArray();
+                float scale = Math.Min(1, bounds.Width / widths.Sum());
+                e.Graphics.ScaleTransform(scale, scale);
+                bounds = new RectangleF(bounds.X / scale, bounds.Y / scale, bounds.Width / scale, bounds.Height / scale);
                 float lineHeight = font.GetHeight(e.Graphics) + 4;
                 float y = bounds.Top;
                 e.Graphics.DrawString("БД прибора " + meter, bold, Brushes.Black, bounds.Left, y);
                 y += lineHeight * 1.5f;
-                DrawLine(e.Graphics, bold, columns.Select(x => x.ColumnName), widths, unit, bounds.Left, y, lineHeight);
+                DrawLine(e.Graphics, bold, columns.Select(x => x.ColumnName), widths, bounds.Left, y, lineHeight);
                 y += lineHeight;
                 while (printRow < printTable.Rows.Count && y + lineHeight <= bounds.Bottom)
                 {
                     var row = printTable.Rows[printRow++];
-                    DrawLine(e.Graphics, font, columns.Select(x => row[x].ToString()), widths, unit, bounds.Left, y, lineHeight);
+                    DrawLine(e.Graphics, font, columns.Select(x => row[x].ToString()), widths, bounds.Left, y, lineHeight);
                     y += lineHeight;
                 }
             }
             e.HasMorePages = printRow < printTable.Rows.Count;
         }
 
-        static void DrawLine(Graphics g, Font font, IEnumerable<string> cells, float[] widths, float unit, float x, float y, float height)
+        static void DrawLine(Graphics g, Font font, IEnumerable<string> cells, float[] widths, float x, float y, float height)
         {
             int c = 0;
             foreach (var text in cells)
             {
-                var cell = new RectangleF(x, y, widths[c] * unit, height);
+                var cell = new RectangleF(x, y, widths[c], height);
                 g.DrawRectangle(Pens.Gray, cell.X, cell.Y, cell.Width, cell.Height);
                 g.DrawString(text, font, Brushes.Black, new RectangleF(cell.X + 2, cell.Y + 2, cell.Width - 4, cell.Height - 2));
                 x += cell.Width;

@@ -71,7 +71,10 @@ namespace Configurator.Tests
                 Assert.Equal("Схема учёта", table.Rows[0][4]);
 
                 await window.OpenMeter(Meter.SPT941_20);
-                Assert.Equal(new[] { "Нет", "Нет", "Нет", "Нет", "Да" }, window.CreatePrintTable().Rows.Cast<DataRow>().Select(x => x[2]));
+                table = window.CreatePrintTable();
+                Assert.Equal(new[] { "Нет", "Нет", "Нет", "Нет", "Да" }, table.Rows.Cast<DataRow>().Select(x => x[2]));
+                // The printed columns are the grid's: no internal ones such as ОрОпер.
+                Assert.Equal(new[] { "Канал", "Параметр", "Оперативный", "Значение", "Единицы измерения", "Описание" }, table.Columns.Cast<DataColumn>().Select(x => x.ColumnName));
 
                 // Each page takes the rows that fit; the last one says there are no more.
                 await window.OpenMeter(Meter.STANDIN_HEAT6);
