@@ -90,10 +90,8 @@ namespace Configurator.Tests
         }
 
         /// <summary>
-        /// Settings as on a new machine.
-        /// </summary>
-        /// <summary>
-        /// Mono's Reset reloads the saved user file, so each setting is set to its default.
+        /// Settings as on a new machine. Mono's Reset reloads the saved user file, so each setting
+        /// is set to its default.
         /// </summary>
         public static void ResetSettings()
         {
