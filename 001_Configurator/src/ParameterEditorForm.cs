@@ -238,12 +238,12 @@ namespace Configurator
 
                         cb.Width = cb.DropDownWidth + 20;
                     }
-                    // Only the first two characters are read. Above 10, e.g. "99", selects off;
-                    // 0–10 select index val + 1. A non-numeric pair leaves off selected; fewer
-                    // than two characters throws.
+                    // Only the first two characters are read, or the one a one-digit code such as
+                    // "5" has. Above 10, e.g. "99", selects off; 0–10 select index val + 1. A
+                    // non-numeric value leaves off selected.
                     for (int i = 0; i < 1; i++)
                     {
-                        if (int.TryParse(value[2 * i] + value[2 * i + 1].ToString(), out int val))
+                        if (int.TryParse(value.Substring(2 * i, Math.Min(2, value.Length - 2 * i)), out int val))
                         {
                             if (val > 10) (_controls[i] as ComboBox).SelectedIndex = 0;
                             else (_controls[i] as ComboBox).SelectedIndex = val + 1;

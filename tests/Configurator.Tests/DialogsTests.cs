@@ -107,6 +107,17 @@ namespace Configurator.Tests
                 row = controls.GetTableRowIndex(Meter.SPT941_20, "СП", "ОБЩ") - 1;
                 Assert.Equal("7", controls.GetDataTable().Rows[row][3]);
                 Assert.False(controls.paramIsNotModified(Meter.SPT941_20, row));
+
+                // A one-digit scheme saved for SPT943rev3 opens the editor again on that value.
+                await window.OpenMeter(Meter.SPT943rev3);
+                editor = new ParameterEditorForm(Meter.SPT943rev3, "СП", "ТВ1", "01", window, 8.25f);
+                editor.Show();
+                Ui.Find<FlowLayoutPanel>(editor, "flowLayoutPanelComponents").Controls.OfType<ComboBox>().Single().SelectedIndex = 6;
+                Ui.Find<Button>(editor, "buttonOK").PerformClick();
+                controls = (ControlsInitializer)Ui.Field(window, "controls");
+                row = controls.GetTableRowIndex(Meter.SPT943rev3, "СП", "ТВ1") - 1;
+                editor = new ParameterEditorForm(Meter.SPT943rev3, "СП", "ТВ1", controls.GetDataTable().Rows[row][3].ToString(), window, 8.25f);
+                Assert.Equal("5", Ui.Find<TextBox>(editor, "textBoxResult").Text);
                 window.Close();
             });
         }
