@@ -335,8 +335,8 @@ namespace Configurator
                 buttonImageViewer.Click += (s, e) =>
                 {
                     _schemeImagesWindow = new SchemeImagesWindow(m);
-                    // For a meter without diagrams the window closes itself in its constructor, so
-                    // Show throws on the disposed form; the catch swallows that.
+                    // For a meter without diagrams the window closes itself as it loads, so
+                    // nothing is shown.
                     try
                     {
                         _schemeImagesWindow.Show();

@@ -63,9 +63,9 @@ namespace Configurator
             }
             else
             {
-                // Any other meter closes the window from its constructor, before any pictures are
-                // added.
-                Close();
+                // Any other meter closes the window as soon as it loads, with no pictures added.
+                // Closing here, before the handle exists, would dispose it before Show.
+                Load += (s, e) => Close();
                 return;
             }
 

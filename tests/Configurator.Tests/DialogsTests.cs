@@ -134,6 +134,11 @@ namespace Configurator.Tests
                 Assert.Equal(3, pictures.Count);
                 Assert.All(pictures, x => Assert.NotNull(x.Image));
                 window.Close();
+
+                // A model without pictures shows no window, and showing it does not throw.
+                window = new SchemeImagesWindow(Meter.SPE542);
+                window.Show();
+                Assert.True(window.IsDisposed);
                 return Task.CompletedTask;
             });
         }
