@@ -82,6 +82,7 @@ namespace Configurator
                     pb.Width = 500;
                     pb.Height = img.Height;
                     pb.Image = img;
+                    pb.Disposed += (s, e) => img.Dispose();
                     pb.SizeMode = PictureBoxSizeMode.Zoom;
                     flowLayoutPanel1.Controls.Add(pb);
                 }
