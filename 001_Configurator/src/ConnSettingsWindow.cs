@@ -425,7 +425,7 @@ namespace Configurator
                 Configurator.Properties.Settings.Default["SavedBaud"] = (comboBoxBaud.Text == "Авто") ? 0 : int.Parse(comboBoxBaud.Text);
                 Configurator.Properties.Settings.Default["SavedStopBits"] = comboBoxStopBits.SelectedIndex == 1 ? 2 : 1;
                 Configurator.Properties.Settings.Default["SavedProtocol"] = comboBoxProtocol.SelectedIndex;
-                Configurator.Properties.Settings.Default["SavedTimeout"] = (int)numericUpDownTimeout.Value;
+                Configurator.Properties.Settings.Default["SavedTimeout"] = timeoutShownValue;
                 Configurator.Properties.Settings.Default["SavedUseDeviceAddress"] = checkBoxUseAdr.Checked;
                 // Addresses are stored only while the checkbox is ticked. Otherwise the values
                 // saved earlier are kept.
