@@ -162,6 +162,7 @@ namespace Configurator
             {
                 this.textBoxPath.Text = FolderBrowserDialog1.SelectedPath;
             }
+            FolderBrowserDialog1.Dispose();
         }
 
         private void checkBoxPrintReadonly_CheckedChanged(object sender, EventArgs e)
