@@ -136,11 +136,11 @@ namespace Configurator
             // Page controls get no explicit font and inherit it from splitContainer1, changed in
             // the first loop. Subtracting the container X offsets moves the form-level column into
             // page coordinates.
-            foreach (var page in tabControl1.TabPages)
+            foreach (TabPage page in tabControl1.TabPages)
 
             {
 
-                foreach (Control control in ((TabPage)page).Controls)
+                foreach (Control control in page.Controls)
 
                 {
 
@@ -407,7 +407,7 @@ namespace Configurator
         {
             if (save)
             {
-                Configurator.Properties.Settings.Default["SavedKeepalive"] = (bool)checkBoxKeepalive.Checked;
+                Configurator.Properties.Settings.Default["SavedKeepalive"] = checkBoxKeepalive.Checked;
                 Configurator.Properties.Settings.Default["SavedConnType"] = GetConnType();
                 if (comboBoxCom.SelectedIndex != -1)
                 {

@@ -31,8 +31,7 @@ namespace Configurator
 
         public async Task Init(Meter m, DataGridView dgv, TreeView tv)
         {
-            var confAPI = new ConfiguratorAPI();
-            var tags = confAPI.GetDbTags(m);
+            var tags = new ConfiguratorAPI().GetDbTags(m);
             // The grid must be unbound before Rows.Clear, because clearing the rows of a
             // data-bound DataGridView throws.
             dgv.DataSource = null;
@@ -162,9 +161,8 @@ namespace Configurator
             // set only afterwards, so the grid never sees rows added from another thread.
             await Task.Factory.StartNew(() =>
             {
-                var q = new ConfiguratorAPI().GetTableRowsArray(m);
                 int number = 0;
-                foreach (var val in q)
+                foreach (var val in new ConfiguratorAPI().GetTableRowsArray(m))
                 {
                     // Номер starts at 1, so the first row gets 1 and sits at index 0.
                     gridViewTable.Rows.Add(val.rowValues(++number));
@@ -455,8 +453,7 @@ namespace Configurator
             {
                 p0 += '0';
             }
-            var s = p0.Select((x, i) => (i, x)).Where(x => x.x == '0').Select(x => x.i + 1).Select(x => chName + x.ToString()).ToArray();
-            return s;
+            return p0.Select((x, i) => (i, x)).Where(x => x.x == '0').Select(x => x.i + 1).Select(x => chName + x.ToString()).ToArray();
         }
 
 

@@ -68,8 +68,7 @@ namespace Configurator
             {
                 p0 += '0';
             }
-            var s = p0.Select((x, i) => (i, x)).Where(x => x.x == '0').Select(x => x.i + 1).Select(x => chName + x.ToString()).ToArray();
-            return s;
+            return p0.Select((x, i) => (i, x)).Where(x => x.x == '0').Select(x => x.i + 1).Select(x => chName + x.ToString()).ToArray();
         }
         /// <summary>
         /// Digits other than 1, 3 and 4 get the full list. Codes are zero-padded to three digits,
