@@ -177,9 +177,8 @@ namespace Configurator
             label6.Location = new Point(label6.Location.X, comboBoxDeviceAdr.Location.Y + 2);
 
             splitContainer1.Location = new Point(splitContainer1.Location.X, comboBoxDeviceAdr.Location.Y + comboBoxDeviceAdr.Height + (int)size / 2);
-            // AnchorStyles.Top is 1, so this adds Top. Adding with + works only while the flag is
-            // not already set.
-            splitContainer1.Anchor += 1;
+            // This adds Top. Adding with + works only while the flag is not already set.
+            splitContainer1.Anchor += (int)AnchorStyles.Top;
             comboBoxBaud.Location = new Point(comboBoxBaud.Location.X, comboBoxCom.Location.Y + comboBoxCom.Height + (int)size / 2);
             labelBaud.Location = new Point(labelBaud.Location.X, comboBoxBaud.Location.Y + 2);
             comboBoxStopBits.Location = new Point(comboBoxStopBits.Location.X, comboBoxBaud.Location.Y + comboBoxBaud.Height + (int)size / 2);
@@ -213,9 +212,9 @@ namespace Configurator
             // Width 300 and a 75 px button, accept sits at 65 and cancel at 150.
             buttonAcceptSettings.Location = new Point(Width / 2 - buttonAcceptSettings.Width - 10, buttonCancelSettings.Location.Y);
             buttonCancelSettings.Location = new Point(Width - (buttonAcceptSettings.Location.X + buttonAcceptSettings.Width + 10), buttonCancelSettings.Location.Y);
-            // Adds Bottom, which is 2, after the size is set. The final height increase below then
+            // Adds Bottom after the size is set. The final height increase below then
             // stretches the split container, and the bottom-anchored buttons move down with it.
-            splitContainer1.Anchor += 2;
+            splitContainer1.Anchor += (int)AnchorStyles.Bottom;
 
             Height += (int)(size - 8.25f) * 5 + 10;
             // The computed size becomes the minimum, so the layout cannot be squeezed.

@@ -140,9 +140,9 @@ namespace Configurator
         {
             foreach (DataGridViewRow row in dataGridView.Rows)
             {
-                bool change031 = (row.Cells[1].Value.ToString().Contains("031н00") || row.Cells[1].Value.ToString().Contains("031н01")) 
+                bool change031 = (row.Cells[Parameter(m)].Value.ToString().Contains("031н00") || row.Cells[Parameter(m)].Value.ToString().Contains("031н01")) 
                     && m != Meter.SPE542;
-                bool sChange = row.Cells[1].Value.ToString() == "СП" && m is Galsanor4M;
+                bool sChange = row.Cells[Parameter(m)].Value.ToString() == "СП" && m is Galsanor4M;
                 if (!change031 && !sChange)
                 {
                     ((DataGridViewDisableButtonCell)row.Cells[TableColumnsNumbers.Value(m) + 1]).Enabled = false;
@@ -282,29 +282,29 @@ namespace Configurator
                     filter = gridViewTable.Columns[level - 1].ColumnName + " = '" + name + "'";
                     if (flag && level > 1)
                     {
-                        filter += " AND " + gridViewTable.Columns[0].ColumnName + " = '" + treeNode.Parent.Text + "'";
+                        filter += " AND " + gridViewTable.Columns[Channel(m)].ColumnName + " = '" + treeNode.Parent.Text + "'";
                     }
                 }
                 else
                 {
                     if (level == 1)
                     {
-                        filter = gridViewTable.Columns[0].ColumnName + " = '" + name + "'";
+                        filter = gridViewTable.Columns[Channel(m)].ColumnName + " = '" + name + "'";
                     }
                     if (level == 2)
                     {
-                        filter = gridViewTable.Columns[1].ColumnName + " LIKE '%" + name + "%'";
+                        filter = gridViewTable.Columns[Parameter(m)].ColumnName + " LIKE '%" + name + "%'";
                         if (flag)
                         {
-                            filter += " AND " + gridViewTable.Columns[0].ColumnName + " = '" + treeNode.Parent.Text + "'";
+                            filter += " AND " + gridViewTable.Columns[Channel(m)].ColumnName + " = '" + treeNode.Parent.Text + "'";
                         }
                     }
                     if (level == 3)
                     {
-                        filter = gridViewTable.Columns[1].ColumnName + " = '" + name + "'";
+                        filter = gridViewTable.Columns[Parameter(m)].ColumnName + " = '" + name + "'";
                         if (flag)
                         {
-                            filter += " AND " + gridViewTable.Columns[0].ColumnName + " = '" + treeNode.Parent.Parent.Text + "'";
+                            filter += " AND " + gridViewTable.Columns[Channel(m)].ColumnName + " = '" + treeNode.Parent.Parent.Text + "'";
                         }
                     }
                 }
@@ -416,9 +416,9 @@ namespace Configurator
         {
             var filter = 
                 "{0} = '{1}' AND {2} = '{3}'"
-                .Replace("{0}", gridViewTable.Columns[1].ColumnName)
+                .Replace("{0}", gridViewTable.Columns[Parameter(m)].ColumnName)
                 .Replace("{1}", name)
-                .Replace("{2}", gridViewTable.Columns[0].ColumnName)
+                .Replace("{2}", gridViewTable.Columns[Channel(m)].ColumnName)
                 .Replace("{3}", ch);
             var i = (int)gridViewTable.Select(filter)[0][Number(m)] -1;
             return (int)gridViewTable.Rows[i].ItemArray[Number(m)];
@@ -459,7 +459,7 @@ namespace Configurator
 
         /// <summary>
         /// Compares the value text (null shown as "") with Ориг. A DBNull in Ориг never equals it,
-        /// so such a row counts as modified. For Galsanor4, column 2 (Оперативный) must also match
+        /// so such a row counts as modified. For Galsanor4, Оперативный must also match
         /// ОрОпер.
         /// </summary>
         internal bool paramIsNotModified(Meter m, int rowIndex)
@@ -468,7 +468,7 @@ namespace Configurator
             bool valueIsNotModified = (((string.IsNullOrEmpty(ft.ToString())) ? "" : ft.ToString()).Equals(gridViewTable.Rows[rowIndex][OriginalValue(m)]));
             if (m is Galsanor4)
             {
-                valueIsNotModified = valueIsNotModified && (gridViewTable.Rows[rowIndex].ItemArray[2].Equals(gridViewTable.Rows[rowIndex][OriginalOper()]));
+                valueIsNotModified = valueIsNotModified && (gridViewTable.Rows[rowIndex].ItemArray[Oper()].Equals(gridViewTable.Rows[rowIndex][OriginalOper()]));
             }
             return valueIsNotModified;
         }
@@ -516,9 +516,9 @@ namespace Configurator
             }
         }
         /// <summary>
-        /// This order fixes the column indexes used by Columns[0] and [1], ItemArray[2] and
-        /// TableColumnsNumbers. Hidden columns follow the value column, so table and grid indexes
-        /// agree up to it.
+        /// This order fixes the column indexes used by TableColumnsNumbers, FilterTags'
+        /// Columns[level - 1] and GetFilterX6Quiery's Columns[0]. Hidden columns follow the value
+        /// column, so table and grid indexes agree up to it.
         /// </summary>
         private string[] names4 = { "Канал", "Параметр", "Оперативный", "Значение", "Единицы измерения", "Описание", "Номер", "Ориг", "ОрОпер", "Ошиб" };
         private string[] names6 = { "Канал", "Параметр", "Значение", "Единицы", "Описание", "Номер", "Ориг", "Ошиб" };
