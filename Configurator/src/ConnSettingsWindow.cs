@@ -249,21 +249,21 @@ namespace Configurator
 
             comboBoxBaud.Items.Add("Авто");
             Array bauds = Enum.GetValues(typeof(BaudRate));
-            List<int> bauds2 = new List<int>();
+            List<int> rates = new List<int>();
             foreach (var x in bauds)
             {
                 // Values of 0 or below are left out, and 0 is shown by the "Авто" item added
                 // first. SaveSettings and SetConnection turn "Авто" back into 0.
                 if ((int)x > 0)
                 {
-                    bauds2.Add((int)x);
+                    rates.Add((int)x);
                 }
             }
-            comboBoxBaud.Items.AddRange((from x in bauds2 select (object)x).ToArray());
-            // Item 0 is "Авто", so rate items sit one place past their position in bauds2. A rate
-            // at bauds2[3] selects item 4. A saved rate not in bauds2 gives IndexOf -1, which
+            comboBoxBaud.Items.AddRange((from x in rates select (object)x).ToArray());
+            // Item 0 is "Авто", so rate items sit one place past their position in rates. A rate
+            // at rates[3] selects item 4. A saved rate not in rates gives IndexOf -1, which
             // falls back to item 0. A saved text that is not a number throws.
-            comboBoxBaud.SelectedItem = comboBoxBaud.Items[Configurator.Properties.Settings.Default["SavedBaud"].ToString() == "0" ? 0 : 1 + bauds2.IndexOf(int.Parse(Configurator.Properties.Settings.Default["SavedBaud"].ToString()))];
+            comboBoxBaud.SelectedItem = comboBoxBaud.Items[Configurator.Properties.Settings.Default["SavedBaud"].ToString() == "0" ? 0 : 1 + rates.IndexOf(int.Parse(Configurator.Properties.Settings.Default["SavedBaud"].ToString()))];
             comboBoxStopBits.Items.Add(1);
             comboBoxStopBits.Items.Add(2);
             // Saved stop bits 1 or 2 map to index 0 or 1. Any other value throws. The combo is
@@ -783,12 +783,12 @@ namespace Configurator
 
         }
 
-        private void label4_Click(object sender, EventArgs e)
+        private void labelStopBits_Click(object sender, EventArgs e)
         {
 
         }
 
-        private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void comboBoxStopBits_SelectedIndexChanged(object sender, EventArgs e)
         {
 
         }
@@ -1257,7 +1257,7 @@ namespace Configurator
             this.comboBoxStopBits.Name = "comboBoxStopBits";
             this.comboBoxStopBits.Size = new System.Drawing.Size(111, 21);
             this.comboBoxStopBits.TabIndex = 57;
-            this.comboBoxStopBits.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged);
+            this.comboBoxStopBits.SelectedIndexChanged += new System.EventHandler(this.comboBoxStopBits_SelectedIndexChanged);
             // 
             // labelStopBits
             // 
@@ -1269,7 +1269,7 @@ namespace Configurator
             this.labelStopBits.Size = new System.Drawing.Size(59, 13);
             this.labelStopBits.TabIndex = 56;
             this.labelStopBits.Text = "Стоп-биты";
-            this.labelStopBits.Click += new System.EventHandler(this.label4_Click);
+            this.labelStopBits.Click += new System.EventHandler(this.labelStopBits_Click);
             // 
             // ConnSettingsWindow
             // 

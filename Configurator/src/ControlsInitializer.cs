@@ -170,9 +170,9 @@ namespace Configurator
             }); 
             progressReportHandler.EnableButtons(m);
 
-            var names1 = m is Galsanor4 ? names4 : names6;
+            var names = m is Galsanor4 ? names4 : names6;
             dataGridView.AutoGenerateColumns = false;
-            foreach (var name in names1)
+            foreach (var name in names)
             {
                 // Hidden table columns are skipped here. "ОрОпер" is caught before the "Опер"
                 // check, so it never becomes a checkbox.
@@ -464,8 +464,8 @@ namespace Configurator
         /// </summary>
         internal bool paramIsNotModified(Meter m, int rowIndex)
         {
-            var ft = gridViewTable.Rows[rowIndex][Value(m)];
-            bool valueIsNotModified = (((string.IsNullOrEmpty(ft.ToString())) ? "" : ft.ToString()).Equals(gridViewTable.Rows[rowIndex][OriginalValue(m)]));
+            var value = gridViewTable.Rows[rowIndex][Value(m)];
+            bool valueIsNotModified = (((string.IsNullOrEmpty(value.ToString())) ? "" : value.ToString()).Equals(gridViewTable.Rows[rowIndex][OriginalValue(m)]));
             if (m is Galsanor4)
             {
                 valueIsNotModified = valueIsNotModified && (gridViewTable.Rows[rowIndex].ItemArray[Oper()].Equals(gridViewTable.Rows[rowIndex][OriginalOper()]));

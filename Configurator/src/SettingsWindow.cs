@@ -64,7 +64,7 @@ namespace Configurator
             }
             // Measured after the tab controls get the new font but before the buttons are set to
             // the text box height, so it gives the extra form height.
-            int cshapeHeight = textBoxPath.Height - buttonAcceptSettings.Height;
+            int extraHeight = textBoxPath.Height - buttonAcceptSettings.Height;
             // The cast truncates before multiplying. Size 10 adds (int)1.75*8 = 8 px, and size 8
             // adds 0.
             buttonAcceptSettings.Width += (int)(size - 8.25) * 8;
@@ -74,7 +74,7 @@ namespace Configurator
             buttonAcceptSettings.Height = textBoxPath.Height;
             buttonCancelSettings.Height = textBoxPath.Height;
             Width += (checkBoxShowZoomButtons.Width - checkBoxWidth) / 2;
-            Height += cshapeHeight;
+            Height += extraHeight;
             // Stops the user shrinking the form below its enlarged layout.
             MinimumSize = this.Size;
             label8.Location = new System.Drawing.Point(

@@ -76,20 +76,20 @@ namespace Configurator
         /// </summary>
         private static string[] ClosedDeviceCongfig(int digit)
         {
-            var onlyOneTpln = new[] { 5, 6, 7, 9, 10 };
+            var codes = new[] { 5, 6, 7, 9, 10 };
             switch(digit)
             {
                 case 1:
-                    onlyOneTpln = new[] { 5, 6, 7};
+                    codes = new[] { 5, 6, 7};
                     break;
                 case 3:
-                    onlyOneTpln = new[] { 5, 7, 9, 10 };
+                    codes = new[] { 5, 7, 9, 10 };
                     break;
                 case 4:
-                    onlyOneTpln = new[] { 6, 9, 10 };
+                    codes = new[] { 6, 9, 10 };
                     break;
             }
-            return onlyOneTpln.Select(x => x.ToString("000")).ToArray();
+            return codes.Select(x => x.ToString("000")).ToArray();
         }
         /// <summary>
         /// Digits other than 1, 2 and 3 get the full list. Each code gets "т" and numT appended, so
@@ -97,18 +97,18 @@ namespace Configurator
         /// </summary>
         private static string[] ClosedTplns(int digit, int numT)
         {
-            var onlyOneTpln = new[] { 104, 105, 125 };
+            var codes = new[] { 104, 105, 125 };
             switch (digit)
             {
                 case 1:
                 case 2:
-                    onlyOneTpln = new[] { 125 };
+                    codes = new[] { 125 };
                     break;
                 case 3:
-                    onlyOneTpln = new[] { 104, 105 };
+                    codes = new[] { 104, 105 };
                     break;
             }
-            return onlyOneTpln.Select(x => x.ToString("000") + "т" + numT.ToString()).ToArray();
+            return codes.Select(x => x.ToString("000") + "т" + numT.ToString()).ToArray();
         }
         /// <summary>
         /// The code of a Galsanor6 tag: its address without the channel name, except on channel
