@@ -261,11 +261,12 @@ namespace Configurator
         }
         /// <summary>
         /// Level 0 clears the filter. For Galsanor4 the level picks the column (1 gives Канал, 2
-        /// gives Параметр), and flag also restricts a tag to its parent channel. For Galsanor6, level
-        /// 2 uses LIKE because the node text is the address without the channel name. Level 3
-        /// matches a container item exactly and takes the channel from the grandparent.
+        /// gives Параметр), and inParentChannel also restricts a tag to its parent channel. For
+        /// Galsanor6, level 2 uses LIKE because the node text is the address without the channel
+        /// name. Level 3 matches a container item exactly and takes the channel from the
+        /// grandparent.
         /// </summary>
-        internal void FilterTags(TreeNode treeNode, Meter m, bool flag)
+        internal void FilterTags(TreeNode treeNode, Meter m, bool inParentChannel)
         {
             var name = treeNode.Text;
             var level = treeNode.Level;
@@ -280,7 +281,7 @@ namespace Configurator
                 if (m is Galsanor4)
                 {
                     filter = gridViewTable.Columns[level - 1].ColumnName + " = '" + name + "'";
-                    if (flag && level > 1)
+                    if (inParentChannel && level > 1)
                     {
                         filter += " AND " + gridViewTable.Columns[Channel(m)].ColumnName + " = '" + treeNode.Parent.Text + "'";
                     }
@@ -294,7 +295,7 @@ namespace Configurator
                     if (level == 2)
                     {
                         filter = gridViewTable.Columns[Parameter(m)].ColumnName + " LIKE '%" + name + "%'";
-                        if (flag)
+                        if (inParentChannel)
                         {
                             filter += " AND " + gridViewTable.Columns[Channel(m)].ColumnName + " = '" + treeNode.Parent.Text + "'";
                         }
@@ -302,7 +303,7 @@ namespace Configurator
                     if (level == 3)
                     {
                         filter = gridViewTable.Columns[Parameter(m)].ColumnName + " = '" + name + "'";
-                        if (flag)
+                        if (inParentChannel)
                         {
                             filter += " AND " + gridViewTable.Columns[Channel(m)].ColumnName + " = '" + treeNode.Parent.Parent.Text + "'";
                         }
@@ -424,36 +425,36 @@ namespace Configurator
             return (int)gridViewTable.Rows[i].ItemArray[Number(m)];
         }
         /// <summary>
-        /// p0 is a mask where each '0' at position i excludes channel chName + (i + 1). For
-        /// example, "101" with "т" gives "Канал &lt;&gt; 'т2'". A null or empty p0, or a mask with
-        /// no '0', gives an empty filter.
+        /// Each '0' at position i of mask excludes channel chName + (i + 1). For example, "101"
+        /// with "т" gives "Канал &lt;&gt; 'т2'". A null or empty mask, or a mask with no '0',
+        /// gives an empty filter.
         /// </summary>
-        internal string GetFilterX6Quiery(string p0, string chName)
+        internal string GetFilterX6Quiery(string mask, string chName)
         {
-            if (p0 is null)
+            if (mask is null)
             {
                 return "";
             }
-            if (p0.Length <= 0)
+            if (mask.Length <= 0)
             {
                 return "";
             }
-            var q = p0.Select((x, i) => (i, x)).Where(x => x.x == '0').Select(x => x.i + 1).Select(x => gridViewTable.Columns[0].ColumnName + " <> '" + chName + x.ToString() + "'");
+            var q = mask.Select((x, i) => (i, x)).Where(x => x.x == '0').Select(x => x.i + 1).Select(x => gridViewTable.Columns[0].ColumnName + " <> '" + chName + x.ToString() + "'");
             return string.Join(" AND ", q);
 
         }
         /// <summary>
-        /// Pads p0 with '0' up to maxLength, so missing positions count as closed, and a null p0
-        /// starts as "0". For example, "1", "т", 3 becomes "100" and yields {"т2", "т3"}. A longer
-        /// p0 is not truncated.
+        /// Pads mask with '0' up to maxLength, so missing positions count as closed, and a null
+        /// mask starts as "0". For example, "1", "т", 3 becomes "100" and yields {"т2", "т3"}. A
+        /// longer mask is not truncated.
         /// </summary>
-        internal string[] GetChannelsToBeReadonly(string p0, string chName, int maxLength)
+        internal string[] GetChannelsToBeReadonly(string mask, string chName, int maxLength)
         {
-            while (p0 is null || p0.Length < maxLength)
+            while (mask is null || mask.Length < maxLength)
             {
-                p0 += '0';
+                mask += '0';
             }
-            return p0.Select((x, i) => (i, x)).Where(x => x.x == '0').Select(x => x.i + 1).Select(x => chName + x.ToString()).ToArray();
+            return mask.Select((x, i) => (i, x)).Where(x => x.x == '0').Select(x => x.i + 1).Select(x => chName + x.ToString()).ToArray();
         }
 
 

@@ -156,13 +156,13 @@ namespace Configurator
 
         private void buttonFolderSelect_Click(object sender, EventArgs e)
         {
-            System.Windows.Forms.FolderBrowserDialog FolderBrowserDialog1 = new FolderBrowserDialog();
-            if (FolderBrowserDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK &&
-                !string.IsNullOrWhiteSpace(FolderBrowserDialog1.SelectedPath))
+            System.Windows.Forms.FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
+            if (folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK &&
+                !string.IsNullOrWhiteSpace(folderBrowserDialog.SelectedPath))
             {
-                this.textBoxPath.Text = FolderBrowserDialog1.SelectedPath;
+                this.textBoxPath.Text = folderBrowserDialog.SelectedPath;
             }
-            FolderBrowserDialog1.Dispose();
+            folderBrowserDialog.Dispose();
         }
 
         private void checkBoxPrintReadonly_CheckedChanged(object sender, EventArgs e)

@@ -62,13 +62,13 @@ namespace Configurator
         /// Same as ControlsInitializer.GetChannelsToBeReadonly: pads with '0' to maxLength, then
         /// returns chName plus the 1-based position for each '0'.
         /// </summary>
-        private static string[] GetChannelsToBeReadonly(string p0, string chName, int maxLength)
+        private static string[] GetChannelsToBeReadonly(string mask, string chName, int maxLength)
         {
-            while (p0 is null || p0.Length < maxLength)
+            while (mask is null || mask.Length < maxLength)
             {
-                p0 += '0';
+                mask += '0';
             }
-            return p0.Select((x, i) => (i, x)).Where(x => x.x == '0').Select(x => x.i + 1).Select(x => chName + x.ToString()).ToArray();
+            return mask.Select((x, i) => (i, x)).Where(x => x.x == '0').Select(x => x.i + 1).Select(x => chName + x.ToString()).ToArray();
         }
         /// <summary>
         /// Digits other than 1, 3 and 4 get the full list. Codes are zero-padded to three digits,
